@@ -1,0 +1,8 @@
+/// <summary>
+/// Selectable keyboard layouts for movement.
+/// </summary>
+public enum InputPreset
+{
+    ArrowKeys,
+    WASD
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class ScreenShakeController : SingletonPersist<ScreenShakeController>
+{
+    // SERIALIZED VARS
+    public float rotationMultiplier = 5f;
+
+    // PRIVATE VARS
+    private float shakeTimeRemaining;
+    private float shakePower;
+    private float shakeFadeTime;
+    private float shakeRotation;
+
+    // FUNCTIONS
+    private void Awake()
+    {
+        Startup(this);
+    }
+
+    private void Update()
+    {
+        // Jitter is vertical only. Power and rotation fade linearly toward zero while time
+        // remains.
+        if (shakeTimeRemaining > 0)
+        {
+            shakeTimeRemaining -= Time.deltaTime;
+
+            float x = 0f;
+            float y = Random.Range(-0.5f, 0.5f) * shakePower;
+            transform.position += new Vector3(x, y, 0);
+
+            shakePower = Mathf.MoveTowards(shakePower, 0f, shakeFadeTime * Time.deltaTime);
+
+            shakeRotation = Mathf.MoveTowards(shakeRotation, 0f, shakeFadeTime * rotationMultiplier * Time.deltaTime);
+        }
+        // Applied every frame, including after the shake time runs out.
+        transform.rotation = Quaternion.Euler(Random.Range(-1f, 1f) * shakeRotation, 0, 0);
+
+    }
+
+    public void StartShake(float l, float p)
+    {
+        shakeTimeRemaining = l;
+        shakePower = p;
+        // A fade rate of p / l makes power reach zero as time runs out. For example, l = 0.5 and p
+        // = 2 fades at 4 per second. l must be positive.
+        shakeFadeTime = p / l;
+        shakeRotation = p * rotationMultiplier;
+    }
+}
