@@ -44,8 +44,8 @@ namespace CRT.TutorialStates
         public override void Update()
         {
             base.Update();
-            // 1 - age/duration runs from 1 to 0, so the popup shows at full scale first and
-            // shrinks toward zero.
+            // 1 - age/duration runs from 0 to 1 as age counts down, so the popup grows from zero
+            // to full scale and position.
             currentScale = Vector2.Lerp(Vector2.zero, tut.popupScale, 1f - (age / duration));
             currentPos = Vector2.Lerp(Vector2.zero, tut.popupPos, 1f - (age / duration));
             tut.popup.localScale = currentScale; 
@@ -93,8 +93,8 @@ namespace CRT.TutorialStates
         public override void Update()
         {
             base.Update();
-            // Lerp weight falls from 1 to 0, so the popup is near zero first and grows back toward
-            // full.
+            // Lerp weight runs from 0 to 1 as age counts down, so the popup shrinks from full
+            // scale and position back to zero.
             currentScale = Vector2.Lerp(tut.popupScale, Vector2.zero, 1f - (age / duration));
             currentPos = Vector2.Lerp(tut.popupPos, Vector2.zero, 1f - (age / duration));
             tut.popup.localScale = currentScale; 
