@@ -14,7 +14,7 @@ public static class Build
     {
         var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
         if (parent != null) go.transform.SetParent(parent, false);
-        go.transform.position = new Vector3(x, y, 0);
+        go.transform.localPosition = new Vector3(x, y, 0);
         return go;
     }
 

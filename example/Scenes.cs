@@ -205,24 +205,141 @@ public static class Scenes
         return cut;
     }
 
-    // LEVELS
+    // LEVELS: laid apart along x, each with ground, a spawn point, camera bounds and an end point.
     static void Level(int id)
     {
         float ox = id * LevelSpacing;
         Managers();
         var lm = Add<LevelManager>("LevelManager");
         lm.spawnPoint = Obj("Spawn", lm.transform, ox + 2, 0).transform;
-        lm.cameraStartPoint = Obj("CamStart", lm.transform, ox + 0, 4).transform;
+        lm.cameraStartPoint = Obj("CamStart", lm.transform, ox + 0, 0).transform;
         lm.cameraEndPoint = Obj("CamEnd", lm.transform, ox + 60, 20).transform;
         PlayObjects(lm.spawnPoint.position);
 
-        var geo = Obj("Level").transform;
-        Box("Ground", geo, ox + 30, -0.5f, 80, 1);
-        var end = Trigger("EndPoint", geo, ox + 55, 1, 1, 2);
+        var geo = Obj("Level", null, ox, 0).transform;
+        Box("Ground", geo, 30, -0.5f, 80, 1);
+        Box("Wall", geo, -10.5f, 10, 1, 20);
+        var end = Trigger("EndPoint", geo, 58, 1, 1, 2);
         end.gameObject.AddComponent<EndPoint>();
         var signal = end.gameObject.AddComponent<EndSignalEffects>();
         signal.endSound = Audio(end.gameObject);
         signal.ps = end.gameObject.AddComponent<ParticleSystem>();
+
+        if (id == 0) Tutorial(geo);
+        if (id == 1) Gadgets(geo);
+        if (id == 2) Platforms(geo);
+    }
+
+    /// <summary>A 30° slope up to a step, a ladder to a loft, spikes, the tutorial popup, prompts, dialogue and small parts.</summary>
+    static void Tutorial(Transform geo)
+    {
+        Box("Slope", geo, 14.52f, 0.567f, 4, 1, angle: 30);
+        Box("Step", geo, 19, 1, 6, 2);
+        Box("Loft", geo, 35.5f, 5.5f, 9, 1);
+        var ladder = Trigger("Ladder", geo, 30.5f, 3, 1, 6, LadderLayer);
+        var tiles = ladder.gameObject.AddComponent<UnityEngine.Tilemaps.Tilemap>();
+        ladder.transform.localPosition = new Vector3(30, 0, 0);
+        ladder.offset = new Vector2(0.5f, 3);
+        for (int y = 0; y < 6; y++) tiles.SetTile(new Vector3Int(0, y, 0), ScriptableObject.CreateInstance<UnityEngine.Tilemaps.Tile>());
+        Trigger("Spikes", geo, 45, 0.25f, 2, 0.5f, HazardLayer);
+
+        var tut = Trigger("TutorialZone", geo, 6, 1.5f, 4, 3).gameObject.AddComponent<Tutorial>();
+        Audio(tut.gameObject);
+        tut.enable = tut.disable = Card();
+        tut.playerLayer = 1 << PlayerLayer;
+        tut.popup = Rect("Popup", tut.transform, 300, 100);
+        tut.popup.localPosition = new Vector3(0, 2, 0);
+        Text("JumpPrompt", tut.popup).gameObject.AddComponent<KeybindPrompt>().action = InputMap.Jump;
+        var move = Text("MovePrompt", tut.popup, "Move with [0] [1]").gameObject.AddComponent<KeybindTextSetter>();
+        move.actions = new[] { InputMap.Left, InputMap.Right };
+        Add<DirectionPrompt>("Arrow", tut.popup).direction = Dir8.NE;
+
+        var box = Obj("DialogueBox", geo);
+        box.SetActive(false);
+        var dialogue = Add<Dialogue>("Dialogue", box.transform);
+        dialogue.ParentObj = box;
+        dialogue.textComponent = dialogue.gameObject.AddComponent<UnityEngine.UI.Text>();
+        dialogue.sentences = new[] { "Hello there.", "Mind the spikes." };
+        var talk = Trigger("DialogueZone", geo, 24, 1, 2, 2).gameObject.AddComponent<DialogueTrigger>();
+        Set(talk, "_dialogue", dialogue);
+        Set(talk, "_dialogueBox", box);
+
+        Add<ObjectRotator>("Rotator", geo, 50, 3).rotateSpeed = 90;
+        var reticle = Trigger("Reticle", geo, 52, 2, 1, 1);
+        reticle.gameObject.AddComponent<SpriteRenderer>();
+        reticle.gameObject.AddComponent<PointToObject>();
+        Add<Camera>("MeasuringCam", geo, 30, 10).gameObject.AddComponent<HideMeasuringCam>();
+    }
+
+    /// <summary>A battery, a dash amplifier, a toggle platform and a force field.</summary>
+    static void Gadgets(Transform geo)
+    {
+        var battery = Trigger("Battery", geo, 6, 1, 1, 1).gameObject.AddComponent<Battery>();
+        battery.gameObject.AddComponent<Animator>();
+        Audio(battery.gameObject);
+        battery.playerLayer = 1 << PlayerLayer;
+        battery.pickup = Card();
+
+        var amp = Trigger("DashAmp", geo, 12, 1, 2, 2).gameObject.AddComponent<DashAmplifier>();
+        Audio(amp.gameObject);
+        amp.layer = 1 << PlayerLayer;
+        amp.minPitch = 0.8f;
+        amp.maxPitch = 1.5f;
+
+        var tp = Box("TogglePlatform", geo, 20, 1.25f, 3, 0.5f).gameObject.AddComponent<TogglePlatform>();
+        tp.gameObject.AddComponent<SpriteRenderer>();
+        Audio(tp.gameObject);
+        tp.toggle = Add<SpriteRenderer>("Indicator", tp.transform);
+        tp.toggleSound = Card();
+        var inside = Trigger("Inside", tp.transform, 0, 0, 3, 0.5f).gameObject.AddComponent<TriggerEnterRelay>();
+        Set(inside, "_acceptor", tp);
+        inside.layer = 1 << PlayerLayer;
+
+        var ff = Trigger("ForceField", geo, 26, 0, 2, 6).gameObject.AddComponent<ForceField>();
+        ff.col = ff.GetComponent<BoxCollider2D>();
+        ff.col.offset = new Vector2(0, 3);
+        ff.forceStart = 120;
+        ff.forceEnd = 80;
+        ff.ps = ff.gameObject.AddComponent<ParticleSystem>();
+        ff.gameObject.AddComponent<Animator>();
+        Audio(ff.gameObject);
+        var push = ff.gameObject.AddComponent<TriggerEnterRelay>();
+        Set(push, "_acceptor", ff);
+        push.layer = 1 << PlayerLayer;
+    }
+
+    /// <summary>A death ray behind a crate, a leaping turret, a patrol platform and a yeety platform.</summary>
+    static void Platforms(Transform geo)
+    {
+        Box("Crate", geo, 25, 1, 1, 2);
+        Ray<DeathRay>("DeathRay", geo, 31, 1, 90);
+        Ray<LeapingTurret>("Turret", geo, 40, 4, 0).maxRange = 8;
+
+        var pp = Box("PatrolPlatform", geo, 6, 1, 3, 0.5f).gameObject.AddComponent<PatrolPlatform>();
+        pp.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        Audio(pp.gameObject);
+        pp.pointA = Obj("PatrolA", geo, 6, 1).transform;
+        pp.pointB = Obj("PatrolB", geo, 12, 1).transform;
+        pp.directionIndicator = Add<SpriteRenderer>("Direction", pp.transform);
+
+        var yp = Box("YeetyPlatform", geo, 16, 1, 3, 0.5f).gameObject.AddComponent<YeetyPlatform>();
+        yp.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        yp.pointA = Obj("YeetA", geo, 16, 1).transform;
+        yp.pointB = Obj("YeetB", geo, 16, 5).transform;
+        yp.directionIndicator = Add<SpriteRenderer>("Direction", yp.transform);
+    }
+
+    static T Ray<T>(string name, Transform geo, float x, float y, float angle) where T : DeathRay
+    {
+        var ray = Add<T>(name, geo, x, y);
+        ray.transform.rotation = Quaternion.Euler(0, 0, angle);
+        ray.gameObject.AddComponent<Animator>();
+        Audio(ray.gameObject);
+        ray.blockingLayers = (1 << GroundLayer) | (1 << PlayerLayer);
+        ray.laserSprite = Add<SpriteRenderer>("Laser", ray.transform);
+        ray.laserSprite.size = new Vector2(0.2f, 0.5f);
+        ray.maxRange = 10;
+        return ray;
     }
 
     /// <summary>
@@ -239,7 +356,8 @@ public static class Scenes
         MakePlayer(root, spawn);
 
         var dolly = Add<DollyCam>("Dolly", root, spawn.x, spawn.y);
-        dolly.cam = MakeCamera(dolly.transform, spawn.x, spawn.y);
+        dolly.enableDebugControls = true;
+        dolly.cam = MakeCamera(dolly.transform, 0, 0);
         dolly.cam.gameObject.AddComponent<ScreenShakeController>();
 
         var ui = Add<UI>("UI", root);
@@ -252,6 +370,7 @@ public static class Scenes
         hud.scoreboard = Text("RunScore", hud.container.transform);
         hud.levelCounter = Text("LevelName", hud.transform);
         hud.signalBar = Add<Image>("Signal", hud.transform);
+        hud.signalLevels = new[] { new Sprite { name = "NoSignal" }, new Sprite { name = "Signal1" }, new Sprite { name = "Signal2" }, new Sprite { name = "Signal3" } };
 
         var pause = Add<PauseScreen>("PauseScreen", ui.transform);
         ui.pauseScreen = pause;
@@ -324,7 +443,7 @@ public static class Scenes
 
         var player = go.AddComponent<Player>();
         player.bodyCol = body;
-        player.headCol = Add<CircleCollider2D>("Head", go.transform, spawn.x, spawn.y + 1.4f);
+        player.headCol = Add<CircleCollider2D>("Head", go.transform, 0, 1.4f);
         player.headCol.radius = 0.3f;
         player.headCol.isTrigger = true;
         player.overchargeIndicator = dash.overchargeIndicator;

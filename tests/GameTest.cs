@@ -28,6 +28,16 @@ public abstract class GameTest : IDisposable
 
     protected static string Show() => Program.Show();
 
+    /// <summary>Steps frames until the condition holds.</summary>
+    protected static void WaitFor(Func<bool> condition, int maxFrames = 300)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < maxFrames, "timed out");
+            Host.Step();
+        }
+    }
+
     /// <summary>A restart: a new load of the kept prefs.</summary>
     protected static void Restart()
     {
