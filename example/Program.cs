@@ -117,6 +117,12 @@ public static class Program
             var p = Player._;
             sb.AppendLine($"player: {p.currentState?.GetType().Name} at {p.transform.position} vel {p.CurrentVelocity} grounded {p.ground.IsGrounded} battery {p.dash.activeBattery != null}");
         }
+        foreach (var m in UnityEngine.Object.FindObjectsOfType<StateMachine>().Where(m => m is not Player))
+            sb.AppendLine($"{m.name}: {m.currentState?.GetType().Name} at {m.transform.position}" + (m is DeathRay r ? $" range {r._currentRange:0.0}" : ""));
+        foreach (var p in UnityEngine.Object.FindObjectsOfType<ParallaxMenu>())
+            sb.AppendLine("parallax: " + string.Join(", ", p.layers.Select(l => l.localPosition)));
+        foreach (var c in UnityEngine.Object.FindObjectsOfType<CursorFollowMenu>())
+            sb.AppendLine("eyes: " + c.eyes.localPosition);
         if (Camera.main != null) sb.AppendLine($"camera: {Camera.main.transform.position} size {Camera.main.orthographicSize}");
         if (LevelManager._ != null) sb.AppendLine($"level {LevelManager._.gameObject.scene.name}: toggled {LevelManager._.isToggled}");
         var gm = GameManager._;

@@ -271,7 +271,7 @@ public static class Scenes
         Add<Camera>("MeasuringCam", geo, 30, 10).gameObject.AddComponent<HideMeasuringCam>();
     }
 
-    /// <summary>A battery, a dash amplifier, a toggle platform and a force field.</summary>
+    /// <summary>A battery, a dash amplifier, a toggle platform and one that works the opposite way, and a force field.</summary>
     static void Gadgets(Transform geo)
     {
         var battery = Trigger("Battery", geo, 6, 1, 1, 1).gameObject.AddComponent<Battery>();
@@ -286,14 +286,8 @@ public static class Scenes
         amp.minPitch = 0.8f;
         amp.maxPitch = 1.5f;
 
-        var tp = Box("TogglePlatform", geo, 20, 1.25f, 3, 0.5f).gameObject.AddComponent<TogglePlatform>();
-        tp.gameObject.AddComponent<SpriteRenderer>();
-        Audio(tp.gameObject);
-        tp.toggle = Add<SpriteRenderer>("Indicator", tp.transform);
-        tp.toggleSound = Card();
-        var inside = Trigger("Inside", tp.transform, 0, 0, 3, 0.5f).gameObject.AddComponent<TriggerEnterRelay>();
-        Set(inside, "_acceptor", tp);
-        inside.layer = 1 << PlayerLayer;
+        TogglePlatform("TogglePlatform", geo, 20, false);
+        TogglePlatform("OppositePlatform", geo, 32, true);
 
         var ff = Trigger("ForceField", geo, 26, 0, 2, 6).gameObject.AddComponent<ForceField>();
         ff.col = ff.GetComponent<BoxCollider2D>();
@@ -327,6 +321,19 @@ public static class Scenes
         yp.pointA = Obj("YeetA", geo, 16, 1).transform;
         yp.pointB = Obj("YeetB", geo, 16, 5).transform;
         yp.directionIndicator = Add<SpriteRenderer>("Direction", yp.transform);
+    }
+
+    static void TogglePlatform(string name, Transform geo, float x, bool opposite)
+    {
+        var tp = Box(name, geo, x, 1.25f, 3, 0.5f).gameObject.AddComponent<TogglePlatform>();
+        tp.oppositeToggle = opposite;
+        tp.gameObject.AddComponent<SpriteRenderer>();
+        Audio(tp.gameObject);
+        tp.toggle = Add<SpriteRenderer>("Indicator", tp.transform);
+        tp.toggleSound = Card();
+        var inside = Trigger("Inside", tp.transform, 0, 0, 3, 0.5f).gameObject.AddComponent<TriggerEnterRelay>();
+        Set(inside, "_acceptor", tp);
+        inside.layer = 1 << PlayerLayer;
     }
 
     static T Ray<T>(string name, Transform geo, float x, float y, float angle) where T : DeathRay

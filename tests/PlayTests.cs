@@ -213,6 +213,31 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void AnOppositeTogglePlatformStartsSolidAndVanishesOnToggle()
+    {
+        Load(1);
+        var tp = Get<TogglePlatform>("OppositePlatform");
+        Do("wait 30");
+        Assert.IsType<CRT.ToggleableStates.TP.EnablePlatform>(tp.currentState);
+        Assert.True(tp.col.enabled);
+        Do("press Z", "wait 2");
+        Assert.IsType<CRT.ToggleableStates.TP.DisablePlatform>(tp.currentState);
+        Assert.False(tp.col.enabled);
+    }
+
+    [Fact]
+    public void TheFirstStateQueuedInAStepWins()
+    {
+        Load(1);
+        Put(206, 0);
+        // Dash and jump pressed in the same frame: the dash is queued first and the jump is dropped.
+        Host.KeyDown(KeyCode.X);
+        Host.KeyDown(KeyCode.Space);
+        Do("wait 2");
+        Assert.IsType<DashState>(P.currentState);
+    }
+
+    [Fact]
     public void ToggleWaitsForItsCooldown()
     {
         Load(1);

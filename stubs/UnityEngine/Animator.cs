@@ -5,13 +5,7 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        public int shortNameHash { get; internal set; }
-        public int fullPathHash { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public float speed { get; internal set; }
-        public bool loop { get; internal set; }
-        public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash;
     }
 
     public class Animator : Behaviour
@@ -34,14 +28,12 @@ namespace UnityEngine
         public float speed = 1f;
 
         // Run-time state lives outside the fields, so a copied object starts fresh as in the engine.
-        class Live { public int state; public bool has; public float start, offset; public Dictionary<int, float> floats = new(); public Dictionary<int, bool> bools = new(); }
+        class Live { public int state; public bool has; public float start, offset; public Dictionary<int, float> floats = new(); }
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Animator, Live> live = new();
         Live L => live.GetValue(this, _ => new Live());
 
-        // Stand-in only: state lengths in seconds by name (default 1 s), the current state, a play count.
+        // Stand-in only: state lengths in seconds by name (default 1 s), the current state.
         public Dictionary<string, float> StateLengths = new Dictionary<string, float>();
-        public int PlayCount;
-        public int CurrentStateHash => L.state;
         public string CurrentStateName => !L.has ? null : names.TryGetValue(L.state, out var n) ? n : L.state.ToString();
 
         float Length(int hash) => names.TryGetValue(hash, out var n) && StateLengths.TryGetValue(n, out var l) && l > 0 ? l : 1f;
@@ -50,7 +42,6 @@ namespace UnityEngine
         {
             var l = L;
             if (keepIfPlaying && l.has && l.state == hash) return;
-            PlayCount++;
             l.state = hash; l.has = true; l.start = Time.time; l.offset = startSeconds;
         }
 
@@ -61,7 +52,6 @@ namespace UnityEngine
             Enter(stateNameHash, keep ? 0f : normalizedTime * Length(stateNameHash), keep);
         }
 
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity) => PlayInFixedTime(StringToHash(stateName), layer, fixedTime);
         public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = float.NegativeInfinity)
         {
             bool keep = float.IsNegativeInfinity(fixedTime);
@@ -69,27 +59,16 @@ namespace UnityEngine
         }
 
         // The fade is not blended: the new state starts at once.
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) => CrossFadeInFixedTime(StringToHash(stateName), fixedTransitionDuration, layer, fixedTimeOffset);
         public void CrossFadeInFixedTime(int stateHashName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f) => Enter(stateHashName, fixedTimeOffset, false);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => CrossFade(StringToHash(stateName), normalizedTransitionDuration, layer, normalizedTimeOffset);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-            => Enter(stateHashName, float.IsNegativeInfinity(normalizedTimeOffset) ? 0f : normalizedTimeOffset * Length(stateHashName), false);
 
-        public void SetFloat(string name, float value) => L.floats[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => L.floats[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
-        public float GetFloat(int id) => L.floats.TryGetValue(id, out var v) ? v : 0f;
-        public void SetBool(string name, bool value) => L.bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => L.bools[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => L.bools.TryGetValue(id, out var v) && v;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var l = L;
             float len = Length(l.state);
             float t = l.has ? (l.offset + (Time.time - l.start) * speed) / len : 0f;
-            return new AnimatorStateInfo { shortNameHash = l.state, fullPathHash = l.state, normalizedTime = t, length = len, speed = speed, loop = true };
+            return new AnimatorStateInfo { normalizedTime = t };
         }
     }
 }

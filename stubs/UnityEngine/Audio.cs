@@ -5,13 +5,12 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            var clip = new AudioClip { samples = lengthSamples, channels = channels, frequency = frequency };
+            var clip = new AudioClip { samples = lengthSamples, frequency = frequency };
             clip.name = name;
             return clip;
         }
@@ -31,9 +30,6 @@ namespace UnityEngine
 
         // Stand-in only: what was played, for a host to print.
         public int PlayCount;
-        public int OneShotCount;
-        public AudioClip LastOneShot;
-        public float LastOneShotVolume;
 
         float Elapsed => (Time.unscaledTime - startedAt) * System.Math.Abs(pitch);
 
@@ -81,14 +77,7 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; setTime = 0; }
-        public void Pause() { if (isPlaying) { setTime = time; playing = false; } }
-        public void UnPause() { if (!playing && clip != null) { startTime = setTime; startedAt = Time.unscaledTime; playing = true; } }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            OneShotCount++;
-            LastOneShot = clip;
-            LastOneShotVolume = volumeScale;
-        }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the engine's Component and Behaviour: a part of a GameObject, and one that can be switched
 // on and off (not the engine; lets the scripts run here).
-using System;
 
 namespace UnityEngine {
     public class Component : Object {
@@ -15,12 +14,9 @@ namespace UnityEngine {
         internal override bool IsMarked => marked || destroyed || gameObjectField == null || gameObjectField.IsMarked;
 
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
-        public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => gameObjectField.GetComponentInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => gameObjectField.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component {

@@ -37,10 +37,6 @@ namespace UnityEngine {
             return c;
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine c) { if (c != null && c.owner == owner) Finish(c); }
-        internal static void Stop(MonoBehaviour owner, IEnumerator e) {
-            foreach (var c in running.ToArray()) if (c.owner == owner && c.routine == e) Finish(c);
-        }
         internal static void StopAll(MonoBehaviour owner) {
             foreach (var c in running.ToArray()) if (ReferenceEquals(c.owner, owner)) Finish(c);
         }

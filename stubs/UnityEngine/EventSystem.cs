@@ -14,8 +14,6 @@ namespace UnityEngine.EventSystems
 
         public GameObject firstSelectedGameObject;
         GameObject selected;
-        public GameObject currentSelectedGameObject => selected;
-
         public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
 
         protected virtual void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }

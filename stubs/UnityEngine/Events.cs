@@ -12,11 +12,7 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         // Listeners added or removed while invoking take effect on the next Invoke.
         public void Invoke() { foreach (var l in listeners.ToArray()) l?.Invoke(); }
-        // Stand-in only.
-        public int ListenerCount => listeners.Count;
     }
 }

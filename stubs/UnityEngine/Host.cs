@@ -1,5 +1,5 @@
 // Stand-in for the engine's host (not the engine; lets the scripts run here): the Host API that the example
-// and the tests drive (scenes, frames, input, clicks, reset), and the world it keeps: objects, activation
+// and the tests drive (scenes, prefabs, frames, input, reset), and the world it keeps: objects, activation
 // messages, deferred Awake while a scene or prefab is built, deferred destroys, scenes and the frame loop.
 using System;
 using System.Collections.Generic;
@@ -10,7 +10,6 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine {
     public static class Host {
         public static void RegisterScene(string name, Action build) {
-            if (!World.builders.ContainsKey(name)) World.buildOrder.Add(name);
             World.builders[name] = build;
         }
 
@@ -27,21 +26,6 @@ namespace UnityEngine {
         public static void MouseDown(int button) => Input.Press(KeyCode.Mouse0 + button);
         public static void MouseUp(int button) => Input.Release(KeyCode.Mouse0 + button);
         public static void MoveMouse(float x, float y) => Input.mousePositionField = new Vector3(x, y, 0);
-
-        /// Invokes onClick of an active, interactable Button on an object of that name; returns null, or why not.
-        public static string Click(string objectName) {
-            string why = $"no object named '{objectName}'";
-            foreach (var go in World.objects.ToArray()) {
-                if (go.name != objectName || go.isPrefab || go.IsMarked) continue;
-                if (!go.activeInHierarchy) { why = $"'{objectName}' is not active"; continue; }
-                var b = go.GetComponent<UnityEngine.UI.Button>();
-                if (b == null) { why = $"'{objectName}' has no Button"; continue; }
-                if (!b.enabled || !b.interactable) { why = $"the Button on '{objectName}' is not interactable"; continue; }
-                try { b.onClick?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
-                return null;
-            }
-            return why;
-        }
 
         /// Destroys every object (OnDisable/OnDestroy run) and clears scenes, loads, input, time, quit and errors.
         public static void Reset() {
@@ -198,11 +182,10 @@ namespace UnityEngine {
         }
 
         // ---- scenes ----
-        internal sealed class SceneData { public string name; public int handle, buildIndex; public bool loaded, ddol; }
+        internal sealed class SceneData { public string name; public int handle; public bool loaded, ddol; }
         internal static readonly Dictionary<int, SceneData> allScenes = new Dictionary<int, SceneData>();
         internal static readonly List<SceneData> scenes = new List<SceneData>(); // loaded, in load order
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        internal static readonly List<string> buildOrder = new List<string>();
         internal static readonly List<(string name, LoadSceneMode mode, bool unload, AsyncOperation op)> pendingLoads =
             new List<(string, LoadSceneMode, bool, AsyncOperation)>();
         internal static int activeScene;
@@ -212,7 +195,7 @@ namespace UnityEngine {
         internal static SceneData FindScene(int handle) => allScenes.TryGetValue(handle, out var s) ? s : null;
 
         private static SceneData NewScene(string name, bool ddol = false) {
-            var s = new SceneData { name = name, handle = ++nextHandle, buildIndex = buildOrder.IndexOf(name), loaded = true, ddol = ddol };
+            var s = new SceneData { name = name, handle = ++nextHandle, loaded = true, ddol = ddol };
             allScenes[s.handle] = s;
             scenes.Add(s);
             return s;

@@ -25,11 +25,6 @@ namespace UnityEngine {
             ReadObject(JsonNode.Parse(json) as JsonObject, o);
             return o;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) {
-            if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
-            if (objectToOverwrite.GetType().IsValueType) throw new ArgumentException("Cannot overwrite a value type.");
-            ReadObject(JsonNode.Parse(json) as JsonObject, objectToOverwrite);
-        }
 
         private static IEnumerable<FieldInfo> Fields(Type type) {
             var stack = new List<Type>();

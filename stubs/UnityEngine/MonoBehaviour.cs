@@ -10,10 +10,7 @@ namespace UnityEngine {
         internal bool awoken, inAwake, enableSent, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-        public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
         public void StopAllCoroutines() => Coroutines.StopAll(this);
-        public static void print(object message) => Debug.Log(message);
     }
 
     internal static class Messages {
@@ -27,8 +24,6 @@ namespace UnityEngine {
                     if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
             return cache[(type, name)] = m;
         }
-
-        internal static bool Has(object target, string name) => Find(target.GetType(), name) != null;
 
         /// Calls the message if the target has it; exceptions go to Debug.LogException. A returned IEnumerator runs as a coroutine.
         internal static void Call(object target, string name, object arg = null) {

@@ -15,7 +15,6 @@ namespace UnityEngine {
         internal bool marked;     // Destroy was called; goes at the end of the frame
 
         public virtual string name { get => _name; set => _name = value; }
-        public int GetInstanceID() => instanceId;
 
         /// Marked for destruction (itself, its object or a parent) or already destroyed.
         internal virtual bool IsMarked => marked || destroyed;
@@ -39,7 +38,6 @@ namespace UnityEngine {
             if (t > 0f) World.timedDestroys.Add((obj, Time.timeD + t));
             else World.MarkDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) World.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target) {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -49,8 +47,6 @@ namespace UnityEngine {
 
         public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object => Find(typeof(T), includeInactive).Cast<T>().ToArray();
         public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object => (T)Find(typeof(T), includeInactive).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false) => Find(type, includeInactive).ToArray();
-        public static Object FindObjectOfType(Type type, bool includeInactive = false) => Find(type, includeInactive).FirstOrDefault();
 
         private static IEnumerable<Object> Find(Type type, bool includeInactive) {
             foreach (var go in World.objects.ToArray()) {
@@ -62,17 +58,7 @@ namespace UnityEngine {
         }
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Clone(original, null, false, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Clone(original, parent, false, position, rotation);
-        public static Object Instantiate(Object original) => Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, position, rotation);
 
         private static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot) {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");

@@ -12,16 +12,9 @@ namespace UnityEngine
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public bool simulated = true;
         public Vector2 velocity;
-        public float gravityScale = 1f;
         internal bool hasMove;
         internal Vector2 moveTarget;
         internal readonly List<ContactPoint2D> contacts = new List<ContactPoint2D>();
-
-        public bool isKinematic
-        {
-            get => bodyType == RigidbodyType2D.Kinematic;
-            set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
 
         public Vector2 position
         {
@@ -41,44 +34,21 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     public class Collision2D
     {
-        internal ContactPoint2D[] contactList = new ContactPoint2D[0];
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
-        public ContactPoint2D[] contacts => (ContactPoint2D[])contactList.Clone();
-        public int contactCount => contactList.Length;
-        public ContactPoint2D GetContact(int index) => contactList[index];
-        public int GetContacts(ContactPoint2D[] results)
-        {
-            int n = Math.Min(results.Length, contactList.Length);
-            Array.Copy(contactList, results, n);
-            return n;
-        }
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
         public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -132,7 +102,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point) => Shape().Contains(point);
     }
 
     public class BoxCollider2D : Collider2D
@@ -157,8 +126,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 1 << 2;
         const float TouchSlop = 0.01f;
 
         class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>
@@ -218,16 +185,6 @@ namespace UnityEngine
                 if (o < best - 1e-6f) { best = o; n = d >= 0 ? u : new Vector2(-u.x, -u.y); }
             }
             return best;
-        }
-
-        static Vector2 ContactPoint(in Box2 a, in Box2 b)
-        {
-            float ax0 = a.c.x - (a.h.x * Math.Abs(a.ax.x) + a.h.y * Math.Abs(a.ay.x)), ax1 = 2 * a.c.x - ax0;
-            float ay0 = a.c.y - (a.h.x * Math.Abs(a.ax.y) + a.h.y * Math.Abs(a.ay.y)), ay1 = 2 * a.c.y - ay0;
-            float bx0 = b.c.x - (b.h.x * Math.Abs(b.ax.x) + b.h.y * Math.Abs(b.ay.x)), bx1 = 2 * b.c.x - bx0;
-            float by0 = b.c.y - (b.h.x * Math.Abs(b.ax.y) + b.h.y * Math.Abs(b.ay.y)), by1 = 2 * b.c.y - by0;
-            float x0 = Math.Max(ax0, bx0), x1 = Math.Min(ax1, bx1), y0 = Math.Max(ay0, by0), y1 = Math.Min(ay1, by1);
-            return new Vector2((x0 + x1) * 0.5f, (y0 + y1) * 0.5f);
         }
 
         internal static void Step(float dt)
@@ -304,16 +261,14 @@ namespace UnityEngine
                     if (!Dynamic(a.rb) && !Dynamic(b.rb)) continue;
                     float depth = Overlap(a.box, b.box, out var n);
                     if (depth < -TouchSlop) continue;
-                    var point = ContactPoint(a.box, b.box);
-                    var ca = new ContactPoint2D { point = point, normal = n, collider = b.col, otherCollider = a.col, rigidbody = b.rb, separation = -depth };
-                    var cb = new ContactPoint2D { point = point, normal = new Vector2(-n.x, -n.y), collider = a.col, otherCollider = b.col, rigidbody = a.rb, separation = -depth };
+                    var ca = new ContactPoint2D { normal = n };
+                    var cb = new ContactPoint2D { normal = new Vector2(-n.x, -n.y) };
                     if (a.rb != null) a.rb.contacts.Add(ca);
                     if (b.rb != null) b.rb.contacts.Add(cb);
-                    Vector2 va = a.rb != null ? a.rb.velocity : new Vector2(0, 0), vb = b.rb != null ? b.rb.velocity : new Vector2(0, 0);
                     newCollisions[(a.col, b.col)] = new[]
                     {
-                        new Collision2D { collider = b.col, otherCollider = a.col, rigidbody = b.rb, otherRigidbody = a.rb, relativeVelocity = new Vector2(vb.x - va.x, vb.y - va.y), contactList = new[] { ca } },
-                        new Collision2D { collider = a.col, otherCollider = b.col, rigidbody = a.rb, otherRigidbody = b.rb, relativeVelocity = new Vector2(va.x - vb.x, va.y - vb.y), contactList = new[] { cb } },
+                        new Collision2D { collider = b.col },
+                        new Collision2D { collider = a.col },
                     };
                 }
 
@@ -324,8 +279,8 @@ namespace UnityEngine
             {
                 if (newCollisions.ContainsKey(kv.Key)) continue;
                 var (a, b) = kv.Key;
-                Send(a, "OnCollisionExit2D", new Collision2D { collider = b, otherCollider = a, rigidbody = kv.Value[0].rigidbody, otherRigidbody = kv.Value[0].otherRigidbody });
-                Send(b, "OnCollisionExit2D", new Collision2D { collider = a, otherCollider = b, rigidbody = kv.Value[1].rigidbody, otherRigidbody = kv.Value[1].otherRigidbody });
+                Send(a, "OnCollisionExit2D", new Collision2D { collider = b });
+                Send(b, "OnCollisionExit2D", new Collision2D { collider = a });
             }
             foreach (var p in oldTriggers)
             {
@@ -397,8 +352,6 @@ namespace UnityEngine
                     hit = new RaycastHit2D
                     {
                         collider = i.col, distance = t, normal = n,
-                        point = new Vector2(origin.x + d.x * t, origin.y + d.y * t),
-                        fraction = float.IsInfinity(distance) ? 0f : (distance > 0 ? t / distance : 0f),
                     };
                 }
             }

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material() { }
         public Material(Material source) { if (source != null) { color = source.color; name = source.name; } }
     }
 
@@ -19,8 +18,6 @@ namespace UnityEngine
         static readonly ConditionalWeakTable<Renderer, Material> own = new ConditionalWeakTable<Renderer, Material>();
         public bool enabled = true;
         public Material sharedMaterial;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
 
         public Material material
         {
@@ -41,14 +38,12 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
         public Vector2 size = new Vector2(1, 1);
     }
 
     public class TrailRenderer : Renderer
     {
         public bool emitting = true;
-        public float time = 5f;
-        public void Clear() { }
     }
 }

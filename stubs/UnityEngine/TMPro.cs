@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro: nothing is drawn; texts keep their string and colour (not the engine; lets the scripts run here)
+// Stand-in for TextMesh Pro: nothing is drawn; texts keep their string (not the engine; lets the scripts run here)
 using UnityEngine;
 
 namespace TMPro
@@ -7,10 +7,7 @@ namespace TMPro
     {
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         string m_text = "";
-        public Color color = Color.white;
-        public float fontSize = 36f;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
-    public class TextMeshPro : TMP_Text { }
 }

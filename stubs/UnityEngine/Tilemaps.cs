@@ -6,11 +6,7 @@ namespace UnityEngine.Tilemaps
 {
     public abstract class TileBase : ScriptableObject { }
 
-    public class Tile : TileBase
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-    }
+    public class Tile : TileBase { }
 
     public class Tilemap : Behaviour
     {
@@ -24,11 +20,6 @@ namespace UnityEngine.Tilemaps
         }
 
         public TileBase GetTile(Vector3Int position) => tiles.TryGetValue((position.x, position.y, position.z), out var t) ? t : null;
-        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
-        public bool HasTile(Vector3Int position) => GetTile(position) != null;
-        public void ClearAllTiles() => tiles.Clear();
-        // Stand-in only.
-        public int TileCount => tiles.Count;
 
         public Vector3Int WorldToCell(Vector3 worldPosition)
         {
@@ -41,8 +32,6 @@ namespace UnityEngine.Tilemaps
             var p = transform.position;
             return new Vector3(p.x + cellPosition.x * cellSize.x, p.y + cellPosition.y * cellSize.y, p.z);
         }
-
-        public Vector3 GetCellCenterWorld(Vector3Int cellPosition) => CellToWorld(cellPosition) + new Vector3(cellSize.x * 0.5f, cellSize.y * 0.5f, 0);
 
         static int Cell(float d, float size) => size != 0 ? (int)Math.Floor(d / size) : 0;
     }

@@ -10,7 +10,6 @@ namespace UnityEngine {
         public static float fixedDeltaTime { get; set; } = Frame;
         public static float timeScale { get; set; } = 1f;
         public static float unscaledTime => (float)unscaledD;
-        public static float unscaledDeltaTime => Frame;
         public static int frameCount { get; private set; }
 
         internal static void EndFrame() {

@@ -1,10 +1,9 @@
 // Stand-in for the engine's Transform and RectTransform: parent and children, local and world position,
 // rotation and scale through the parents, UI sizes (not the engine; lets the scripts run here).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-    public class Transform : Component, IEnumerable {
+    public class Transform : Component {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
         private Vector3 _localPosition, _localScale = Vector3.one;
@@ -15,7 +14,6 @@ namespace UnityEngine {
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
 
         public Vector3 position {
             get => parentField == null ? _localPosition : parentField.TransformPoint(_localPosition);
@@ -30,7 +28,6 @@ namespace UnityEngine {
 
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) {
             var q = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
@@ -41,21 +38,13 @@ namespace UnityEngine {
             p = Quaternion.Inverse(_localRotation) * (p - _localPosition);
             return new Vector3(Div(p.x, _localScale.x), Div(p.y, _localScale.y), Div(p.z, _localScale.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
         private static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
         public void Rotate(Vector3 eulers) => _localRotation = _localRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Translate(Vector3 d) => position += rotation * d;
 
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) {
             SetParentInternal(p, worldPositionStays);
             World.UpdateTree(gameObject);
