@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -48,9 +47,9 @@ public static class Scenes
         audio.buttonPress = Card();
     }
 
-    static Camera MakeCamera(Transform parent, float x, float y)
+    static Camera MakeCamera(Transform parent)
     {
-        var cam = Add<Camera>("Main Camera", parent, x, y);
+        var cam = Add<Camera>("Main Camera", parent);
         cam.tag = "MainCamera";
         cam.orthographic = true;
         cam.orthographicSize = 8f;
@@ -62,7 +61,7 @@ public static class Scenes
     {
         Add<EventSystem>("EventSystem");
         Managers();
-        var cam = MakeCamera(null, 0, 0);
+        var cam = MakeCamera(null);
         var camMove = cam.gameObject.AddComponent<MenuCamMovement>();
         Set(camMove, "YSpeed", 5f);
         Set(camMove, "StartPoint", Obj("CamLow", null, 0, -1));
@@ -195,7 +194,7 @@ public static class Scenes
     static T Cutscene<T>(string name) where T : Cutscene
     {
         Managers();
-        MakeCamera(null, 0, 0);
+        MakeCamera(null);
         var go = Obj(name + "Cutscene");
         go.AddComponent<Animator>();
         var cut = go.AddComponent<T>();
@@ -219,7 +218,8 @@ public static class Scenes
         var geo = Obj("Level", null, ox, 0).transform;
         Box("Ground", geo, 30, -0.5f, 80, 1);
         Box("Wall", geo, -10.5f, 10, 1, 20);
-        var end = Trigger("EndPoint", geo, 58, 1, 1, 2);
+        Box("FarWall", geo, 70.5f, 10, 1, 20);
+        var end = Trigger("EndPoint", geo, 58, 5, 1, 10);
         end.gameObject.AddComponent<EndPoint>();
         var signal = end.gameObject.AddComponent<EndSignalEffects>();
         signal.endSound = Audio(end.gameObject);
@@ -364,7 +364,7 @@ public static class Scenes
 
         var dolly = Add<DollyCam>("Dolly", root, spawn.x, spawn.y);
         dolly.enableDebugControls = true;
-        dolly.cam = MakeCamera(dolly.transform, 0, 0);
+        dolly.cam = MakeCamera(dolly.transform);
         dolly.cam.gameObject.AddComponent<ScreenShakeController>();
 
         var ui = Add<UI>("UI", root);
