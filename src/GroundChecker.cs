@@ -71,7 +71,7 @@ public class GroundChecker : MonoBehaviour
         }
 
         // On ground
-        var horztlHit = hits.FirstOrDefault(g => g.slopeAngle == 0f);
+        var horztlHit = hits.FirstOrDefault(g => g.hit && g.slopeAngle == 0f);
         if (horztlHit.hit)
         {
             _isGrounded = true;

@@ -10,6 +10,7 @@ public class ScreenShakeController : SingletonPersist<ScreenShakeController>
     private float shakePower;
     private float shakeFadeTime;
     private float shakeRotation;
+    private Vector3 shakeOffset;
 
     // FUNCTIONS
     private void Awake()
@@ -20,14 +21,17 @@ public class ScreenShakeController : SingletonPersist<ScreenShakeController>
     private void Update()
     {
         // Jitter is vertical only. Power and rotation fade linearly toward zero while time
-        // remains.
+        // remains. The last frame's offset is taken off first, so the offsets never add up.
+        transform.position -= shakeOffset;
+        shakeOffset = Vector3.zero;
         if (shakeTimeRemaining > 0)
         {
             shakeTimeRemaining -= Time.deltaTime;
 
             float x = 0f;
             float y = Random.Range(-0.5f, 0.5f) * shakePower;
-            transform.position += new Vector3(x, y, 0);
+            shakeOffset = new Vector3(x, y, 0);
+            transform.position += shakeOffset;
 
             shakePower = Mathf.MoveTowards(shakePower, 0f, shakeFadeTime * Time.deltaTime);
 

@@ -44,6 +44,10 @@ public class PlayTests : GameTest
         Assert.True(P.CurrentVelocity.y > 0 && P.transform.position.y > 0.3f);
         WaitFor(() => P.transform.position.x > 18);
         Assert.Equal(2f, P.transform.position.y, 2);
+
+        // Flat ground with the outer ray over the edge is not a slope.
+        Put(15.85f, 2);
+        Assert.True(P.ground.IsGrounded && !P.ground.OnSlope);
     }
 
     static float JumpHeight(int holdFrames)
@@ -135,6 +139,12 @@ public class PlayTests : GameTest
         Assert.True(P.ground.IsGrounded);
         Assert.Equal(6f, P.transform.position.y, 2);
         Assert.True(P.transform.position.x > 31);
+
+        // Up tapped away from a ladder does not grab it later.
+        Put(26, 0);
+        Do("hold RightArrow", "press UpArrow");
+        WaitFor(() => P.transform.position.x > 31);
+        Assert.IsType<MoveState>(P.currentState);
     }
 
     [Fact]
@@ -157,6 +167,7 @@ public class PlayTests : GameTest
         Do("wait 5");
         Assert.Contains(ResourceManager._.GetComponentsInChildren<PooledItem>(), g => g.gameObject.activeSelf);
         Do("release UpArrow", "wait 60");
+        Assert.Equal(0f, ScreenShakeController._.transform.localPosition.y, 4);
         Assert.Null(P.dash.activeBattery);
         Assert.Equal("Active", battery.anim.CurrentStateName);
     }

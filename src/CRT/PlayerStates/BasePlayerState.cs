@@ -102,6 +102,10 @@ namespace CRT.PlayerStates
             {
                 sm.QueueState(new ClimbEnter(player));
             }
+            else
+            {
+                _requestedClimbPress = false;
+            }
             // Blocks queuing a second dash while one is already running.
             if (_requestedDash && player.currentState is not DashState)
             {

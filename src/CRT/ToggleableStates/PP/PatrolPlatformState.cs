@@ -45,7 +45,7 @@ namespace CRT.ToggleableStates.PP
         public override void OnEnter()
         {
             base.OnEnter();
-            pp.directionIndicator.sprite = pp.currentToggle ? pp.offLeft : pp.offRight;
+            pp.directionIndicator.sprite = pp.currentToggle ? pp.offRight : pp.offLeft;
             pp.sfx.Stop();
         }
         public override void FixedUpdate()
