@@ -76,9 +76,9 @@ public class ForceField : Toggleable, ITriggerAcceptor
         main.startLifetime = distance / force;
         var emission = ps.emission;
         emission.rateOverTime = force * particleAmountScalar;
-        var forceOLifetime = ps.limitVelocityOverLifetime;
+        var limitVelocityOverLifetime = ps.limitVelocityOverLifetime;
         var curve = AnimationCurve.Linear(0, forceStart, 1, forceEnd);
-        forceOLifetime.limit = new ParticleSystem.MinMaxCurve(particleSpeedScalar, curve)
+        limitVelocityOverLifetime.limit = new ParticleSystem.MinMaxCurve(particleSpeedScalar, curve)
         {
             mode = ParticleSystemCurveMode.Curve
         };

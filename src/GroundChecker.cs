@@ -71,12 +71,12 @@ public class GroundChecker : MonoBehaviour
         }
 
         // On ground
-        var horztlHit = hits.FirstOrDefault(g => g.hit && g.slopeAngle == 0f);
-        if (horztlHit.hit)
+        var horizontalHit = hits.FirstOrDefault(g => g.hit && g.slopeAngle == 0f);
+        if (horizontalHit.hit)
         {
             _isGrounded = true;
             _onSlope = false;
-            currentGround = horztlHit.hit;
+            currentGround = horizontalHit.hit;
             prevGround = currentGround;
             return;
         }

@@ -77,12 +77,12 @@ public class KeymapScreen : UISubmodule {
         foreach (var setting in SingletonPersist<AssetDB>._.prefs.KBKeybindsInspector) {
             if (setting.key == InputMap.Pause) continue;
 
-            var isntanced = Instantiate(inputKeyPrefab, grid.transform);
+            var instanced = Instantiate(inputKeyPrefab, grid.transform);
             // A row's id is its position in keySettings, which _OnSelectKeybind and ConfirmKeybind
             // index by.
-            isntanced.SetupBtn(this, setting.key, keySettings.Count);
-            isntanced.DisplayText(setting.val.ToString());
-            keySettings.Add(isntanced);
+            instanced.SetupBtn(this, setting.key, keySettings.Count);
+            instanced.DisplayText(setting.val.ToString());
+            keySettings.Add(instanced);
         }
 
         var nav1 = preset1.navigation;

@@ -42,13 +42,13 @@ public class ScreenShakeController : SingletonPersist<ScreenShakeController>
 
     }
 
-    public void StartShake(float l, float p)
+    public void StartShake(float length, float power)
     {
-        shakeTimeRemaining = l;
-        shakePower = p;
-        // A fade rate of p / l makes power reach zero as time runs out. For example, l = 0.5 and p
-        // = 2 fades at 4 per second. l must be positive.
-        shakeFadeTime = p / l;
-        shakeRotation = p * rotationMultiplier;
+        shakeTimeRemaining = length;
+        shakePower = power;
+        // A fade rate of power / length makes power reach zero as time runs out. For example,
+        // length 0.5 and power 2 fade at 4 per second. length must be positive.
+        shakeFadeTime = power / length;
+        shakeRotation = power * rotationMultiplier;
     }
 }

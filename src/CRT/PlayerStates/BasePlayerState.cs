@@ -1005,8 +1005,8 @@ namespace CRT.PlayerStates
 
             // Duration comes from distance and speed. For example, 10 units at speed 20 gives
             // 0.5s, and a zero distance falls back to 0.1s.
-            var dist = Vector2.Distance(_startPos, _targetPos) / player.death.transitionSpeed;
-            duration = dist > 0f ? dist : 0.1f;
+            var dur = Vector2.Distance(_startPos, _targetPos) / player.death.transitionSpeed;
+            duration = dur > 0f ? dur : 0.1f;
         }
 
         public override void OnEnter()

@@ -26,8 +26,8 @@ namespace CRT.ToggleableStates.LT
                 sm.QueueState(dr.EnableState());
             }
 
-            var playerDirecction = (Vector2)(Player._.bodyCol.bounds.center - dr.transform.position);
-            var angle = Mathf.Atan2(playerDirecction.y, playerDirecction.x) * Mathf.Rad2Deg;
+            var playerDirection = (Vector2)(Player._.bodyCol.bounds.center - dr.transform.position);
+            var angle = Mathf.Atan2(playerDirection.y, playerDirection.x) * Mathf.Rad2Deg;
             // Subtracting 90 makes the sprite's local +Y point at the player instead of +X.
             dr.transform.rotation = Quaternion.Euler(0, 0, angle - 90);
         }
