@@ -14,7 +14,7 @@ public class DialogueTrigger : MonoBehaviour {
         // it.
         if (!_dialogueBox.activeInHierarchy && collision.CompareTag("Player") && ColliCount < 1) {
             ColliCount++;
-            _dialogueBox.gameObject.SetActive(true);
+            _dialogueBox.SetActive(true);
             _dialogue.gameObject.SetActive(true);
             // Cleared first because TypeLine appends to the existing text.
             _dialogue.textComponent.text = string.Empty;

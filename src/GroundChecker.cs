@@ -108,7 +108,7 @@ public class GroundChecker : MonoBehaviour
         // matches.
         var hits = _raysDown.EvaluateRayPositions(groundedRayCount)
             .OrderByDescending(p => (_raysDown.CenterRayPos - p).sqrMagnitude)
-            .Select(rp => Physics2D.Raycast(rp, _raysDown.Dir, groundedRayLength, (int)groundLayer));
+            .Select(rp => Physics2D.Raycast(rp, _raysDown.Dir, groundedRayLength, groundLayer));
         // Angle between up and the surface normal: 0 on flat ground, 45 on a 1:1 slope.
         var angles = hits.Select(h => Vector3.Angle(Vector3.up, h.normal));
         return hits.Zip(angles, (h, a) => new GroundInfo { hit = h, slopeAngle = a });
@@ -126,8 +126,7 @@ public class GroundChecker : MonoBehaviour
         }
         else
         {
-            var mv = (Vector2)Vector3.ProjectOnPlane(moveVector, currentGround.normal).normalized;
-            return mv;
+            return Vector3.ProjectOnPlane(moveVector, currentGround.normal).normalized;
         }
     }
 
@@ -143,8 +142,7 @@ public class GroundChecker : MonoBehaviour
             {
                 return Vector2.zero;
             }   
-            var relativeVel = currentGround.rigidbody.velocity;
-            return relativeVel;
+            return currentGround.rigidbody.velocity;
         }
     }
 
@@ -160,8 +158,7 @@ public class GroundChecker : MonoBehaviour
             {
                 return Vector2.zero;
             }
-            var relativeVel = prevGround.rigidbody.velocity;
-            return relativeVel;
+            return prevGround.rigidbody.velocity;
         }
     }
 

@@ -105,8 +105,7 @@ public class PlayerDash : MonoBehaviour
             {
                 return Vector2.zero;
             }
-            var relativeVel = activeAmp.rb.velocity;
-            return relativeVel;
+            return activeAmp.rb.velocity;
         }
     }
 }

@@ -7,7 +7,7 @@ public class PlayerToggle : MonoBehaviour
     PlayerSFX sfx;
 
     // PRIVATE VAR
-    internal float cooldown = default;
+    internal float cooldown;
     internal Animator anim;
     private bool active = true;
 

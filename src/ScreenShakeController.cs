@@ -28,9 +28,8 @@ public class ScreenShakeController : SingletonPersist<ScreenShakeController>
         {
             shakeTimeRemaining -= Time.deltaTime;
 
-            float x = 0f;
             float y = Random.Range(-0.5f, 0.5f) * shakePower;
-            shakeOffset = new Vector3(x, y, 0);
+            shakeOffset = new Vector3(0f, y, 0);
             transform.position += shakeOffset;
 
             shakePower = Mathf.MoveTowards(shakePower, 0f, shakeFadeTime * Time.deltaTime);

@@ -81,7 +81,7 @@ namespace CRT.ToggleableStates.PP
             pp.pointA.Rotate(new Vector3(0, 0, rotationAmount * Time.deltaTime));
             pp.pointB.Rotate(new Vector3(0, 0, rotationAmount * Time.deltaTime));
 
-            Vector2 distActual = _destination.transform.position - pp.rb.transform.position;
+            Vector2 distActual = _destination.position - pp.rb.transform.position;
             // Arrives when less than one physics step of travel is left, so it does not overshoot.
             if (distActual.magnitude <= Time.fixedDeltaTime * pp.moveSpeed)
             {

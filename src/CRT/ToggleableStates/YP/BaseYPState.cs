@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using CRT.ToggleableStates.YP;
-
 namespace CRT.ToggleableStates.YP
 {
     /// <summary>
